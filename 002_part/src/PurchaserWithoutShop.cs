@@ -94,7 +94,7 @@ public class PurchaserWithoutShop : MonoBehaviour, IStoreListener
             this.piggyBankBuyingInvoke = true;
         }
 
-        AldeRio.inst.LogPiggyBankBuy(GameData.SingleInstance.CurrentUserPref.PiggyBankAmount, AldeRio.PiggyBankUI.Bottom,
+        TGAdjust.inst.LogPiggyBankBuy(GameData.SingleInstance.CurrentUserPref.PiggyBankAmount, TGAdjust.PiggyBankUI.Bottom,
             false);
     }
 
@@ -682,8 +682,8 @@ public class PurchaserWithoutShop : MonoBehaviour, IStoreListener
         // Special handling for PiggyBank IAP
         if (productId == "PiggyBank")
         {
-            AldeRio.inst.LogPiggyBankBuy(GameData.SingleInstance.CurrentUserPref.PiggyBankAmount,
-                AldeRio.PiggyBankUI.Bottom, true);
+            TGAdjust.inst.LogPiggyBankBuy(GameData.SingleInstance.CurrentUserPref.PiggyBankAmount,
+                TGAdjust.PiggyBankUI.Bottom, true);
 
             GameData.SingleInstance.CurrentUserPref.PiggyBankAmount = 0; // Clear the gems inside the piggy bank
             GameData.SingleInstance.CurrentUserPref.PiggyBankOfferEndDate = DateTime.MinValue; // Set the timeout to minimum
@@ -741,7 +741,7 @@ public class PurchaserWithoutShop : MonoBehaviour, IStoreListener
         eventParams.Add("Smasher", GameData.SingleInstance.CurrentGameBoosters.BoosterList[2].Count);
         Analytics.CustomEvent(eventName, eventParams);
         
-        AldeRio.inst.LogGemsAdd(GemEarnedSources.Purchase, gemsBought);
+        TGAdjust.inst.LogGemsAdd(GemEarnedSources.Purchase, gemsBought);
     }
 
     private int howManyGemsFromProduct(string productId)

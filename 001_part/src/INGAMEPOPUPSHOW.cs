@@ -1,0 +1,1 @@
+public enum INGAMEPOPUPSHOW { NOT_SHOWN, SHOWN }

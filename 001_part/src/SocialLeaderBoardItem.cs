@@ -1,0 +1,4 @@
+public class SocialLeaderBoardItem {
+    public string fbID;
+    public string name;
+}

@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UILoader : MonoSingleton<UILoader>
+{
+    private List<GameObject> dialogs = new List<GameObject>();
+
+    public GameObject PushDialog(string prefab)
+    {
+        GameObject go = new GameObject(prefab);
+        if (prefab == UIPrefabs.panelInfo)
+        {
+            DialogInfo dialog = go.AddComponent<DialogInfo>();
+            AddText(go, "txtMessage", string.Empty);
+            AddButton(go, "btnClose").onClick.AddListener(dialog.HideAndCleanUp);
+        }
+        else if (prefab == UIPrefabs.panelPolicyUpdate)
+        {
+            Dialog dialog = go.AddComponent<Dialog>();
+            AddText(go, "txtMessage", LocalizationService.Instance.GetTextByKey("txt_PolicyUpdate"));
+            GameObject background = AddChild(go, "pnlPopupBackground");
+            AddButton(background, "BtnContinueAfterInterstitialFail").onClick.AddListener(dialog.HideAndCleanUp);
+        }
+        else if (prefab == UIPrefabs.panelRate)
+        {
+            Dialog dialog = go.AddComponent<Dialog>();
+            AddText(go, "txtMessage", LocalizationService.Instance.GetTextByKey("txt_RateMessage"));
+            AddButton(go, "btnRateNow").onClick.AddListener(() =>
+            {
+                Application.OpenURL(GameData.SingleInstance.GameRateUrlUnified);
+                UserPref pref = GameData.SingleInstance.CurrentUserPref;
+                pref.RateAskingAllowed = false;
+                IOManager.SingleInstance.SaveUserPref(pref);
+                dialog.HideAndCleanUp();
+            });
+            AddButton(go, "btnLater").onClick.AddListener(dialog.HideAndCleanUp);
+        }
+        else if (prefab == UIPrefabs.panelTutorialSkinSelect)
+        {
+            go.AddComponent<Dialog>();
+            SkinSelectTutorial tutorial = go.AddComponent<SkinSelectTutorial>();
+            AddButton(go, "btnContinue").onClick.AddListener(tutorial.BtnContinue_Clicked);
+        }
+        else
+        {
+            Debug.LogError("UILoader: unknown dialog " + prefab);
+            go.AddComponent<Dialog>();
+        }
+        Debug.Log("[Dialog] " + prefab + " shown");
+        dialogs.Add(go);
+        return go;
+    }
+
+    public bool HasDialogShowing()
+    {
+        dialogs.RemoveAll(d => d == null);
+        return dialogs.Exists(d => d.activeSelf);
+    }
+
+    private GameObject AddChild(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+
+    private void AddText(GameObject parent, string name, string text)
+    {
+        AddChild(parent, name).AddComponent<Text>().text = text;
+        if (text.Length > 0)
+            Debug.Log("[Dialog] " + text);
+    }
+
+    private Button AddButton(GameObject parent, string name)
+    {
+        return AddChild(parent, name).AddComponent<Button>();
+    }
+}
