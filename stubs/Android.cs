@@ -17,7 +17,7 @@ namespace UnityEngine
             {
                 GameObject target = GameObject.Find((string)args[0]);
                 if (target == null) Debug.LogError("rewarded-video SDK: no object named " + args[0] + " to reward");
-                else target.SendMessage("onRewarded", "4399Ads");
+                else target.SendMessage("onRewarded", "rewardedvideo");
             }
             else if (method == "doPay")
                 Debug.Log("billing SDK: payment for " + args[0] + " not made, nothing bought");

@@ -28,6 +28,14 @@ public abstract class GameTest : IDisposable
         foreach (var type in typeof(Intro).Assembly.GetTypes())
             foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 if (f.FieldType == type && !f.IsInitOnly && !f.IsLiteral) f.SetValue(null, null);
+        // The SDK stand-ins' own state (sign-in, consent, mute, notifications), as on a fresh device.
+        foreach (var type in typeof(SoundManager).Assembly.GetTypes())
+            if (!(type.Namespace ?? "").StartsWith("UnityEngine") || type == typeof(Social))
+                foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (f.IsLiteral || type.ContainsGenericParameters) continue;
+                    else if (!f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+                    else if (f.GetValue(null) is System.Collections.IDictionary d) d.Clear();
+                    else if (f.GetValue(null) is System.Collections.IList l) l.Clear();
         typeof(LevelLoaderScreen).GetField("isFirstTimeStart", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
         if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
     }

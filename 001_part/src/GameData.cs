@@ -15,9 +15,9 @@ public class GameData {
     public bool GameOverActive;
     public object CurrentChallengeData;
     public string RedirectedFrom;
-    public string GameRateUrlUnified = "https://example.com/slidey/rate";
-    public string GameRateUrlIOS = "https://example.com/slidey/rate/ios";
-    public string GameRateUrlAndroid = "https://example.com/slidey/rate/android";
+    public string GameRateUrlUnified = "https://example.com/game/rate";
+    public string GameRateUrlIOS = "https://example.com/game/rate/ios";
+    public string GameRateUrlAndroid = "https://example.com/game/rate/android";
     public string ContactEmailAddress = "support@example.com";
     public string CurrentUserGSId;
     public string CurrentUserGSName;

@@ -9,6 +9,7 @@ public class UILoader : MonoSingleton<UILoader>
     public GameObject PushDialog(string prefab)
     {
         GameObject go = new GameObject(prefab);
+        Debug.Log("[Dialog] " + prefab + " shown");
         if (prefab == UIPrefabs.panelInfo)
         {
             DialogInfo dialog = go.AddComponent<DialogInfo>();
@@ -47,7 +48,6 @@ public class UILoader : MonoSingleton<UILoader>
             Debug.LogError("UILoader: unknown dialog " + prefab);
             go.AddComponent<Dialog>();
         }
-        Debug.Log("[Dialog] " + prefab + " shown");
         dialogs.Add(go);
         return go;
     }
