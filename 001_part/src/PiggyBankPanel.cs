@@ -11,6 +11,22 @@ public class PiggyBankPanel : MonoBehaviour
         return pref.PiggyBankAmount > 0 && pref.PiggyBankOfferEndDate > DateTime.Now;
     }
 
+    // The purchasers call OnChange when the bank was bought: the panel hides once the offer is over.
+    void OnEnable()
+    {
+        OnChange += Refresh;
+    }
+
+    void OnDisable()
+    {
+        OnChange -= Refresh;
+    }
+
+    void Refresh()
+    {
+        gameObject.SetActive(IsPiggyOfferActive());
+    }
+
     public float AnimatePiggyBank(int gems)
     {
         const float duration = 1f;

@@ -149,7 +149,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var go in objects.ToList()) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
+            foreach (var go in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
             objects.Clear(); pendingDestroy.Clear(); timers.Clear(); posted.Clear();
             keysDown.Clear(); keysPressed.Clear();
             PlayerPrefs.DeleteAll();
