@@ -47,6 +47,7 @@ public static class GameStart
 			MakeCounters();
 			break;
 		case "LevelCommonScene":
+			GameData.SingleInstance.RevivalsUsedInThisGame = 0;
 			Make("Main", null, typeof(Main));
 			Make("RevivalManager", null, typeof(RevivalManager));
 			Make("WatcchPanel", null, typeof(WatchAdPanel)).GetComponent<WatchAdPanel>().MyLocation = "InGameTopMenu";
