@@ -6,6 +6,12 @@ using Xunit;
 
 public class RevivalTests : GameTest
 {
+    static RevivalObject GameOver(int score)
+    {
+        Send("Main", "GameOver", score.ToString());
+        return Find<Main>("Main").RevivalPopup.CurrentRevivalObject;
+    }
+
     [Theory]
     [InlineData(0, true, RevivalPriceType.Free, 0)]
     [InlineData(1, true, RevivalPriceType.IAP, 50)]
@@ -16,8 +22,7 @@ public class RevivalTests : GameTest
         if (adLoaded) AdsRequestHelper.Init(new AdsRequestHelper.AdsConfiguration());
         Load("LevelCommonScene");
         Pref.tutorialRevivalCount = count;
-        GameData.SingleInstance.CurrentScore = 2000000;
-        var offer = Find<RevivalManager>("RevivalManager").GetRevivalOfferObject();
+        var offer = GameOver(2000000);
         Assert.Equal(type, offer.RevivalOfferPriceType);
         Assert.Equal(price, offer.RevivalIAPPrice);
         Assert.Null(offer.OfferBundledBooster);
@@ -36,9 +41,8 @@ public class RevivalTests : GameTest
         Load("LevelCommonScene");
         Pref.tutorialRevivalCount = 3;
         Pref.cancelledGemRevivalCount = declined;
-        GameData.SingleInstance.CurrentScore = score;
         UnityEngine.Random.InitState(seed);
-        Assert.Equal(type, Find<RevivalManager>("RevivalManager").GetRevivalOfferObject().RevivalOfferPriceType);
+        Assert.Equal(type, GameOver(score).RevivalOfferPriceType);
     }
 
     [Theory]
@@ -53,7 +57,7 @@ public class RevivalTests : GameTest
         foreach (var name in unlocked.Split(' ', StringSplitOptions.RemoveEmptyEntries))
             GameData.SingleInstance.CurrentGameBoosters.BoosterList.Find(b => b.BoosterName.ToString() == name).Unlocked = true;
         GameData.SingleInstance.RevivalsUsedInThisGame = revivalsUsed;
-        var offer = Find<RevivalManager>("RevivalManager").GetRevivalOfferObject();
+        var offer = GameOver(0);
         Assert.Equal(RevivalPriceType.IAP, offer.RevivalOfferPriceType);
         Assert.Equal(price, offer.RevivalIAPPrice);
         Assert.Equal(booster, offer.OfferBundledBooster);
@@ -64,15 +68,14 @@ public class RevivalTests : GameTest
     {
         Pref.TutorialPlayed = true;
         Load("LevelCommonScene");
-        Send("RevivalManager", "SetupRevivalPopup");
+        Send("Main", "GameOver", "0");
         Send("BtnRevivalItemUse", "Press");
         Pref.tutorialRevivalCount = 3;
         Load("Home");
         Send("Intro", "BtnPlay_Clicked");
         EngineHost.Wait(2f);
-        GameData.SingleInstance.CurrentScore = 2000000;
         UnityEngine.Random.InitState(6);
-        var offer = Find<RevivalManager>("RevivalManager").GetRevivalOfferObject();
+        var offer = GameOver(2000000);
         Assert.Equal(RevivalPriceType.IAP, offer.RevivalOfferPriceType);
         Assert.Equal(50, offer.RevivalIAPPrice);
         Assert.Null(offer.OfferBundledBooster);
@@ -89,9 +92,8 @@ public class RevivalTests : GameTest
         Load("LevelCommonScene");
         Pref.tutorialRevivalCount = count;
         GameData.SingleInstance.RevivalsUsedInThisGame = revivalsUsed;
-        GameData.SingleInstance.CurrentScore = 1234;
-        Send("RevivalManager", "SetupRevivalPopup");
-        var r = Find<RevivalManager>("RevivalManager");
+        Send("Main", "GameOver", "1234");
+        var r = Find<Main>("Main").RevivalPopup;
         var parts = new[] { r.btnCloseButton, r.txtUseFree, r.PnlRevivalButtonWatchAd, r.PnlRevivalButtonBuyRevival,
             r.pnlRevivalItemsExplanation_OnlyRevive, r.pnlRevivalItemsExplanation_ReviveBundle };
         Assert.Equal(shown, string.Join(" ", parts.Where(g => g.activeSelf).Select(g => g.name)));
@@ -104,8 +106,8 @@ public class RevivalTests : GameTest
     public void FreeReviveContinuesTheGameAndAdvancesTheTutorial()
     {
         Load("LevelCommonScene");
-        Send("RevivalManager", "SetupRevivalPopup");
-        var r = Find<RevivalManager>("RevivalManager");
+        Send("Main", "GameOver", "0");
+        var r = Find<Main>("Main").RevivalPopup;
         Send("BtnRevivalItemUse", "Press");
         Assert.True(GameLogic.SingleInstance.isRevival);
         Assert.Equal(1, GameData.SingleInstance.RevivalsUsedInThisGame);
@@ -114,23 +116,44 @@ public class RevivalTests : GameTest
         Assert.True(Logged("Game continues"));
     }
 
-    [Theory]
-    [InlineData(1, 0, 50, 2, 0)]
-    [InlineData(3, 1, 100, 3, 1)]
-    public void GemReviveChargesThePriceAndGivesTheBundle(int count, int revivalsUsed, int price, int countAfter, int bricksAfter)
+    [Fact]
+    public void GemReviveInTheTutorialChargesThePriceAndAdvancesTheTutorial()
     {
         Load("LevelCommonScene");
-        Pref.tutorialRevivalCount = count;
-        Pref.Gems = price;
-        GameData.SingleInstance.RevivalsUsedInThisGame = revivalsUsed;
-        Send("RevivalManager", "SetupRevivalPopup");
+        Pref.tutorialRevivalCount = 1;
+        Pref.Gems = 50;
+        Send("Main", "GameOver", "0");
         Send("BtnRevivalItemUse", "Press");
         var saved = IOManager.SingleInstance.LoadUserPref();
         Assert.Equal(0, saved.Gems);
-        Assert.Equal(countAfter, saved.tutorialRevivalCount);
-        Assert.Equal(bricksAfter, GameData.SingleInstance.CurrentGameBoosters.BoosterList.Find(b => b.BoosterName == BoosterName.BlowingBrick).Count);
+        Assert.Equal(2, saved.tutorialRevivalCount);
         Assert.True(GameLogic.SingleInstance.isRevival);
-        Assert.True(Logged("gems -" + price + " Revival"));
+        Assert.True(Logged("gems -50 Revival"));
+    }
+
+    // Seed 0 rolls 6 and 7 of 1..8 (row 10000: video 5, gems 3): gems both times.
+    [Fact]
+    public void GameOverOffersTheScoreRollThenTheBundleAfterARevive()
+    {
+        AdsRequestHelper.Init(new AdsRequestHelper.AdsConfiguration());
+        Pref.TutorialPlayed = true;
+        Load("LevelCommonScene");
+        Pref.tutorialRevivalCount = 3;
+        Pref.Gems = 150;
+        UnityEngine.Random.InitState(0);
+        Send("Main", "GameOver", "12000");
+        var r = Find<Main>("Main").RevivalPopup;
+        Assert.EndsWith("12000", r.txtScore.GetComponent<Text>().text);
+        Assert.Equal("50", r.TxtRevivalButtonPrice.GetComponent<Text>().text);
+        Send("BtnRevivalItemUse", "Press");
+        Assert.Equal(100, IOManager.SingleInstance.LoadUserPref().Gems);
+        Send("Main", "GameOver", "15000");
+        Assert.True(r.pnlRevivalItemsExplanation_ReviveBundle.activeSelf);
+        Send("BtnRevivalItemUse", "Press");
+        Assert.Equal(0, IOManager.SingleInstance.LoadUserPref().Gems);
+        Assert.Equal(1, GameData.SingleInstance.CurrentGameBoosters.BoosterList.Find(b => b.BoosterName == BoosterName.BlowingBrick).Count);
+        Assert.True(Logged("gems -100 Revival"));
+        Assert.False(r.gameObject.activeSelf);
     }
 
     [Fact]
@@ -139,13 +162,13 @@ public class RevivalTests : GameTest
         Load("LevelCommonScene");
         Pref.tutorialRevivalCount = 1;
         Pref.Gems = 49;
-        Send("RevivalManager", "SetupRevivalPopup");
+        Send("Main", "GameOver", "0");
         Send("BtnRevivalItemUse", "Press");
         Assert.NotNull(GameObject.Find("pnlBuyGems"));
         Assert.Equal(49, Pref.Gems);
         Assert.Equal(1, Pref.tutorialRevivalCount);
         Assert.False(GameLogic.SingleInstance.isRevival);
-        Assert.True(Find<RevivalManager>("RevivalManager").gameObject.activeSelf);
+        Assert.True(Find<Main>("Main").RevivalPopup.gameObject.activeSelf);
     }
 
     [Fact]
@@ -153,7 +176,7 @@ public class RevivalTests : GameTest
     {
         Load("LevelLoader");
         Pref.tutorialRevivalCount = 2;
-        Send("RevivalManager", "SetupRevivalPopup");
+        Send("Main", "GameOver", "0");
         Send("BtnRevivalItemUse", "Press");
         Assert.True(Logged("startRewardVideoActivity(RevivalManager)"));
         Assert.True(GameLogic.SingleInstance.isRevival);
@@ -171,7 +194,7 @@ public class RevivalTests : GameTest
         Load("LevelCommonScene");
         Pref.tutorialRevivalCount = count;
         Pref.cancelledGemRevivalCount = declined;
-        Send("RevivalManager", "SetupRevivalPopup");
+        Send("Main", "GameOver", "0");
         Time.timeScale = 0;
         Send("RevivalManager", "CancelRevivalPopup");
         var saved = IOManager.SingleInstance.LoadUserPref();

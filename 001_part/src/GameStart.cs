@@ -20,7 +20,7 @@ public static class GameStart
 		{ "messageBoxText", new[] { typeof(Text) } },
 		{ "referencePiggyPanel", new[] { typeof(PiggyBankPanel) } },
 	};
-	static readonly List<string> hidden = new List<string> { "imgDiamondObj", "CanvasGameMessageImage", "pnlExitGame", "imgBaloonChangeMask" };
+	static readonly List<string> hidden = new List<string> { "imgDiamondObj", "CanvasGameMessageImage", "pnlExitGame", "imgBaloonChangeMask", "RevivalManager" };
 	static GameObject gameCenter;
 
 	[RuntimeInitializeOnLoadMethod]
@@ -48,8 +48,7 @@ public static class GameStart
 			break;
 		case "LevelCommonScene":
 			GameData.SingleInstance.RevivalsUsedInThisGame = 0;
-			Make("Main", null, typeof(Main));
-			Make("RevivalManager", null, typeof(RevivalManager));
+			Make("Main", null, typeof(Main)).GetComponent<Main>().RevivalPopup = Make("RevivalManager", null, typeof(RevivalManager)).GetComponent<RevivalManager>();
 			Make("WatcchPanel", null, typeof(WatchAdPanel)).GetComponent<WatchAdPanel>().MyLocation = "InGameTopMenu";
 			Make("PurchaserWithoutShop", null, typeof(PurchaserWithoutShop));
 			MakeCounters();
