@@ -95,6 +95,8 @@ public class LoaderTests : GameTest
         Assert.Equal(shown, GameObject.Find("panelRate") != null);
         Assert.Equal(shown ? "LevelLoader" : "LevelCommonScene", Scene);
         Assert.Equal(shown, (DateTime.Now - Pref.RateAppLastShowed).TotalSeconds < 5);
+        if (shown) { Send("btnLater", "Press"); EngineHost.Wait(2f); }
+        Assert.Equal("LevelCommonScene", Scene);
     }
 
     [Fact]

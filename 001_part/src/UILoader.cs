@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public class UILoader : MonoSingleton<UILoader>
@@ -26,6 +27,8 @@ public class UILoader : MonoSingleton<UILoader>
         else if (prefab == UIPrefabs.panelRate)
         {
             Dialog dialog = go.AddComponent<Dialog>();
+            // The loader held its command while asking; it goes on once the dialog has closed.
+            dialog.SetOnHideCompleteAction(() => SceneManager.LoadScene("LevelLoader"));
             AddText(go, "txtMessage", LocalizationService.Instance.GetTextByKey("txt_RateMessage"));
             AddButton(go, "btnRateNow").onClick.AddListener(() =>
             {
