@@ -1,6 +1,9 @@
-// Stand-in for the Facebook SDK (Facebook.Unity): init succeeds, login grants the asked permissions (a host or test can make the next one fail or be cancelled), Graph API and invites answer an error.
+// Stand-in for the Facebook SDK (Facebook.Unity): init succeeds and restores a kept login, login grants the asked
+// permissions and is kept with the player's data (facebook-login.txt), unless the setting FACEBOOK_LOGIN_ERROR=<text>
+// or FACEBOOK_LOGIN_CANCELLED=1 (or a test) makes it fail or be cancelled; Graph API and invites answer an error.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text.Json;
 using UnityEngine;
 
@@ -50,10 +53,12 @@ namespace Facebook.Unity
 
         public static bool IsInitialized { get; private set; }
         public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
+        static string LoginFile { get { return Path.Combine(Application.persistentDataPath, "facebook-login.txt"); } }
 
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)
         {
             IsInitialized = true;
+            if (File.Exists(LoginFile)) AccessToken.CurrentAccessToken = new AccessToken(File.ReadAllText(LoginFile).Trim());
             Debug.Log("FB.Init: initialized");
             if (onInitComplete != null) onInitComplete();
         }
@@ -63,12 +68,15 @@ namespace Facebook.Unity
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
             Result result;
-            if (NextLoginError != null) result = Result.Failed(NextLoginError);
-            else if (NextLoginCancelled)
+            string error = NextLoginError ?? Environment.GetEnvironmentVariable("FACEBOOK_LOGIN_ERROR");
+            if (!string.IsNullOrEmpty(error)) result = Result.Failed(error);
+            else if (NextLoginCancelled || Environment.GetEnvironmentVariable("FACEBOOK_LOGIN_CANCELLED") == "1")
                 result = new Result { Cancelled = true, RawResult = "{\"cancelled\":true}" };
             else
             {
                 AccessToken.CurrentAccessToken = new AccessToken("100000000000001");
+                Directory.CreateDirectory(Application.persistentDataPath);
+                File.WriteAllText(LoginFile, AccessToken.CurrentAccessToken.UserId);
                 result = new Result { RawResult = JsonSerializer.Serialize(new Dictionary<string, object> {
                     { "user_id", AccessToken.CurrentAccessToken.UserId }, { "granted_permissions", permissions } }) };
             }

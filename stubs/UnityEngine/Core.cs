@@ -1,7 +1,9 @@
 // Stand-in for Unity's core value types and static services (time, application, prefs, random, log, input).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -119,25 +121,50 @@ namespace UnityEngine
         public static int height { get { return 1920; } }
     }
 
+    // Kept as the engine keeps them between launches: in PlayerPrefs.txt next to the player's data, one pref a
+    // line, "<type> <key> <value>" with type string, int or float; read at first use, written on each change.
     public static class PlayerPrefs
     {
-        static Dictionary<string, object> values = new Dictionary<string, object>();
-        static T Get<T>(string key, T fallback) { return values.TryGetValue(key, out var v) && v is T t ? t : fallback; }
+        static Dictionary<string, object> values;
+        static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
+        static Dictionary<string, object> Values { get { return values ?? (values = Read()); } }
+        static T Get<T>(string key, T fallback) { return Values.TryGetValue(key, out var v) && v is T t ? t : fallback; }
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
         public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
         public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
-        public static void SetString(string key, string value) { values[key] = value; }
-        public static void SetInt(string key, int value) { values[key] = value; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
-        public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
+        public static void SetString(string key, string value) { Set(key, value); }
+        public static void SetInt(string key, int value) { Set(key, value); }
+        public static void SetFloat(string key, float value) { Set(key, value); }
+        public static bool HasKey(string key) { return Values.ContainsKey(key); }
+        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
+        public static void DeleteAll() { Values.Clear(); Save(); }
+        static void Set(string key, object value) { Values[key] = value; Save(); }
+
+        public static void Save()
+        {
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllLines(FilePath, Values.Select(p => (p.Value is int ? "int " : p.Value is float ? "float " : "string ")
+                + p.Key + " " + Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
+        }
+
+        static Dictionary<string, object> Read()
+        {
+            var read = new Dictionary<string, object>();
+            if (File.Exists(FilePath))
+                foreach (var parts in File.ReadAllLines(FilePath).Select(line => line.Split(' ', 3)).Where(parts => parts.Length == 3))
+                    if (parts[0] == "int" && int.TryParse(parts[2], NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) read[parts[1]] = i;
+                    else if (parts[0] == "float" && float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) read[parts[1]] = f;
+                    else if (parts[0] == "string") read[parts[1]] = parts[2];
+            return read;
+        }
+
+        // A new launch reads the file again.
+        internal static void Forget() { values = null; }
     }
 
     public static class Random
     {
-        static System.Random random = new System.Random(0);
+        static System.Random random = new System.Random();
         public static void InitState(int seed) { random = new System.Random(seed); }
         public static int Range(int min, int max) { return min >= max ? min : random.Next(min, max); }
         public static float Range(float a, float b) { return a + (b - a) * (float)random.NextDouble(); }

@@ -152,7 +152,7 @@ namespace UnityEngine
             foreach (var go in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
             objects.Clear(); pendingDestroy.Clear(); timers.Clear(); posted.Clear();
             keysDown.Clear(); keysPressed.Clear();
-            PlayerPrefs.DeleteAll();
+            PlayerPrefs.Forget();
             Time.Reset();
             Random.InitState(0);
             SceneManager.Reset();
