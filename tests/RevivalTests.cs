@@ -6,10 +6,11 @@ using Xunit;
 
 public class RevivalTests : GameTest
 {
-    static RevivalObject GameOver(int score)
+    // The board game's game over; returns the revival popup it opened.
+    static RevivalManager GameOver(int score)
     {
         Send("Main", "GameOver", score.ToString());
-        return Find<Main>("Main").RevivalPopup.CurrentRevivalObject;
+        return Find<Main>("Main").RevivalPopup;
     }
 
     [Theory]
@@ -22,7 +23,7 @@ public class RevivalTests : GameTest
         if (adLoaded) AdsRequestHelper.Init(new AdsRequestHelper.AdsConfiguration());
         Load("LevelCommonScene");
         Pref.tutorialRevivalCount = count;
-        var offer = GameOver(2000000);
+        var offer = GameOver(2000000).CurrentRevivalObject;
         Assert.Equal(type, offer.RevivalOfferPriceType);
         Assert.Equal(price, offer.RevivalIAPPrice);
         Assert.Null(offer.OfferBundledBooster);
@@ -42,7 +43,7 @@ public class RevivalTests : GameTest
         Pref.tutorialRevivalCount = 3;
         Pref.cancelledGemRevivalCount = declined;
         UnityEngine.Random.InitState(seed);
-        Assert.Equal(type, GameOver(score).RevivalOfferPriceType);
+        Assert.Equal(type, GameOver(score).CurrentRevivalObject.RevivalOfferPriceType);
     }
 
     [Theory]
@@ -57,7 +58,7 @@ public class RevivalTests : GameTest
         foreach (var name in unlocked.Split(' ', StringSplitOptions.RemoveEmptyEntries))
             GameData.SingleInstance.CurrentGameBoosters.BoosterList.Find(b => b.BoosterName.ToString() == name).Unlocked = true;
         GameData.SingleInstance.RevivalsUsedInThisGame = revivalsUsed;
-        var offer = GameOver(0);
+        var offer = GameOver(0).CurrentRevivalObject;
         Assert.Equal(RevivalPriceType.IAP, offer.RevivalOfferPriceType);
         Assert.Equal(price, offer.RevivalIAPPrice);
         Assert.Equal(booster, offer.OfferBundledBooster);
@@ -68,14 +69,14 @@ public class RevivalTests : GameTest
     {
         Pref.TutorialPlayed = true;
         Load("LevelCommonScene");
-        Send("Main", "GameOver", "0");
+        GameOver(0);
         Send("BtnRevivalItemUse", "Press");
         Pref.tutorialRevivalCount = 3;
         Load("Home");
         Send("Intro", "BtnPlay_Clicked");
         EngineHost.Wait(2f);
         UnityEngine.Random.InitState(6);
-        var offer = GameOver(2000000);
+        var offer = GameOver(2000000).CurrentRevivalObject;
         Assert.Equal(RevivalPriceType.IAP, offer.RevivalOfferPriceType);
         Assert.Equal(50, offer.RevivalIAPPrice);
         Assert.Null(offer.OfferBundledBooster);
@@ -92,8 +93,7 @@ public class RevivalTests : GameTest
         Load("LevelCommonScene");
         Pref.tutorialRevivalCount = count;
         GameData.SingleInstance.RevivalsUsedInThisGame = revivalsUsed;
-        Send("Main", "GameOver", "1234");
-        var r = Find<Main>("Main").RevivalPopup;
+        var r = GameOver(1234);
         var parts = new[] { r.btnCloseButton, r.txtUseFree, r.PnlRevivalButtonWatchAd, r.PnlRevivalButtonBuyRevival,
             r.pnlRevivalItemsExplanation_OnlyRevive, r.pnlRevivalItemsExplanation_ReviveBundle };
         Assert.Equal(shown, string.Join(" ", parts.Where(g => g.activeSelf).Select(g => g.name)));
@@ -106,8 +106,7 @@ public class RevivalTests : GameTest
     public void FreeReviveContinuesTheGameAndAdvancesTheTutorial()
     {
         Load("LevelCommonScene");
-        Send("Main", "GameOver", "0");
-        var r = Find<Main>("Main").RevivalPopup;
+        var r = GameOver(0);
         Send("BtnRevivalItemUse", "Press");
         Assert.True(GameLogic.SingleInstance.isRevival);
         Assert.Equal(1, GameData.SingleInstance.RevivalsUsedInThisGame);
@@ -122,7 +121,7 @@ public class RevivalTests : GameTest
         Load("LevelCommonScene");
         Pref.tutorialRevivalCount = 1;
         Pref.Gems = 50;
-        Send("Main", "GameOver", "0");
+        GameOver(0);
         Send("BtnRevivalItemUse", "Press");
         var saved = IOManager.SingleInstance.LoadUserPref();
         Assert.Equal(0, saved.Gems);
@@ -141,13 +140,12 @@ public class RevivalTests : GameTest
         Pref.tutorialRevivalCount = 3;
         Pref.Gems = 150;
         UnityEngine.Random.InitState(0);
-        Send("Main", "GameOver", "12000");
-        var r = Find<Main>("Main").RevivalPopup;
+        var r = GameOver(12000);
         Assert.EndsWith("12000", r.txtScore.GetComponent<Text>().text);
         Assert.Equal("50", r.TxtRevivalButtonPrice.GetComponent<Text>().text);
         Send("BtnRevivalItemUse", "Press");
         Assert.Equal(100, IOManager.SingleInstance.LoadUserPref().Gems);
-        Send("Main", "GameOver", "15000");
+        GameOver(15000);
         Assert.True(r.pnlRevivalItemsExplanation_ReviveBundle.activeSelf);
         Send("BtnRevivalItemUse", "Press");
         Assert.Equal(0, IOManager.SingleInstance.LoadUserPref().Gems);
@@ -162,13 +160,13 @@ public class RevivalTests : GameTest
         Load("LevelCommonScene");
         Pref.tutorialRevivalCount = 1;
         Pref.Gems = 49;
-        Send("Main", "GameOver", "0");
+        var r = GameOver(0);
         Send("BtnRevivalItemUse", "Press");
         Assert.NotNull(GameObject.Find("pnlBuyGems"));
         Assert.Equal(49, Pref.Gems);
         Assert.Equal(1, Pref.tutorialRevivalCount);
         Assert.False(GameLogic.SingleInstance.isRevival);
-        Assert.True(Find<Main>("Main").RevivalPopup.gameObject.activeSelf);
+        Assert.True(r.gameObject.activeSelf);
     }
 
     [Fact]
@@ -176,7 +174,7 @@ public class RevivalTests : GameTest
     {
         Load("LevelLoader");
         Pref.tutorialRevivalCount = 2;
-        Send("Main", "GameOver", "0");
+        GameOver(0);
         Send("BtnRevivalItemUse", "Press");
         Assert.True(Logged("startRewardVideoActivity(RevivalManager)"));
         Assert.True(GameLogic.SingleInstance.isRevival);
@@ -194,7 +192,7 @@ public class RevivalTests : GameTest
         Load("LevelCommonScene");
         Pref.tutorialRevivalCount = count;
         Pref.cancelledGemRevivalCount = declined;
-        Send("Main", "GameOver", "0");
+        GameOver(0);
         Time.timeScale = 0;
         Send("RevivalManager", "CancelRevivalPopup");
         var saved = IOManager.SingleInstance.LoadUserPref();
