@@ -25,6 +25,7 @@ static class Program
             if (words[0] == "wait" && words.Length > 1) { EngineHost.Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); continue; }
             if (words[0] == "key" && words.Length > 1 && Enum.TryParse(words[1], out KeyCode key)) EngineHost.PressKey(key);
             else if (words.Length < 2) { Console.WriteLine("Usage: <object> <method> [arg] | wait <seconds> | key <KeyCode> | quit"); continue; }
+            else if (words[1] == "UnlockGems" || words[1] == "UnlockRemoveAds") { Console.WriteLine("Refused: only the billing SDK answers a purchase, and its stand-in answers unpaid"); continue; }
             else
             {
                 var target = GameObject.Find(words[0]);
