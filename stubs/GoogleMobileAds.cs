@@ -1,4 +1,4 @@
-// Stand-in for the Google Mobile Ads mediation adapters' consent calls: each logs and records its value (null until set); also makes namespace GoogleMobileAds.Api exist.
+// Stand-in for the Google Mobile Ads mediation adapters' consent calls: each logs its value, Unity Ads also records it (null until set); also makes namespace GoogleMobileAds.Api exist.
 using UnityEngine;
 
 namespace GoogleMobileAds.Api.Mediation.UnityAds
@@ -15,9 +15,7 @@ namespace GoogleMobileAds.Api.Mediation.AppLovin
 {
     public static class AppLovin
     {
-        public static bool? HasUserConsent { get; private set; }
-
-        public static void SetHasUserConsent(bool consent) { HasUserConsent = consent; Debug.Log("AppLovin user consent: " + consent); }
+        public static void SetHasUserConsent(bool consent) { Debug.Log("AppLovin user consent: " + consent); }
     }
 }
 
@@ -25,9 +23,7 @@ namespace GoogleMobileAds.Api.Mediation.Chartboost
 {
     public static class Chartboost
     {
-        public static bool? DataCollectionRestricted { get; private set; }
-
-        public static void RestrictDataCollection(bool restrict) { DataCollectionRestricted = restrict; Debug.Log("Chartboost data collection restricted: " + restrict); }
+        public static void RestrictDataCollection(bool restrict) { Debug.Log("Chartboost data collection restricted: " + restrict); }
     }
 }
 
@@ -35,8 +31,6 @@ namespace GoogleMobileAds.Api.Mediation.IronSource
 {
     public static class IronSource
     {
-        public static bool? Consent { get; private set; }
-
-        public static void SetConsent(bool consent) { Consent = consent; Debug.Log("IronSource consent: " + consent); }
+        public static void SetConsent(bool consent) { Debug.Log("IronSource consent: " + consent); }
     }
 }

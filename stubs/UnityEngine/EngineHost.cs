@@ -25,7 +25,7 @@ namespace UnityEngine
         public static List<string> Log { get; } = new List<string>();
         public static bool Echo = true;
 
-        internal class Timer { public float at, repeat = -1f; public bool unscaled; public Action action; }
+        internal class Timer { public float at, repeat = -1f; public Action action; }
 
         internal class Routine
         {
@@ -109,7 +109,7 @@ namespace UnityEngine
 
         static void Fire(Timer t, List<Timer> owner)
         {
-            if ((t.unscaled ? Time.unscaledTime : Time.time) < t.at - 0.0001f) return;
+            if (Time.time < t.at - 0.0001f) return;
             if (t.repeat > 0f) t.at += t.repeat; else owner.Remove(t);
             Guard(t.action);
         }
