@@ -63,7 +63,7 @@ public class CanvasManager : MonoBehaviour
         AddButton(pnlBuyGems, "btnCloseBuyGems", HideBuyGemModal);
     }
 
-    private static GameObject AddChild(GameObject parent, string name)
+    public static GameObject AddChild(GameObject parent, string name)
     {
         GameObject child = new GameObject(name);
         child.transform.SetParent(parent.transform, false);

@@ -21,7 +21,7 @@ public class UILoader : MonoSingleton<UILoader>
         {
             Dialog dialog = go.AddComponent<Dialog>();
             AddText(go, "txtMessage", LocalizationService.Instance.GetTextByKey("txt_PolicyUpdate"));
-            GameObject background = AddChild(go, "pnlPopupBackground");
+            GameObject background = CanvasManager.AddChild(go, "pnlPopupBackground");
             AddButton(background, "BtnContinueAfterInterstitialFail").onClick.AddListener(dialog.HideAndCleanUp);
         }
         else if (prefab == UIPrefabs.panelRate)
@@ -61,22 +61,15 @@ public class UILoader : MonoSingleton<UILoader>
         return dialogs.Exists(d => d.activeSelf);
     }
 
-    private GameObject AddChild(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        return child;
-    }
-
     private void AddText(GameObject parent, string name, string text)
     {
-        AddChild(parent, name).AddComponent<Text>().text = text;
+        CanvasManager.AddChild(parent, name).AddComponent<Text>().text = text;
         if (text.Length > 0)
             Debug.Log("[Dialog] " + text);
     }
 
     private Button AddButton(GameObject parent, string name)
     {
-        return AddChild(parent, name).AddComponent<Button>();
+        return CanvasManager.AddChild(parent, name).AddComponent<Button>();
     }
 }
