@@ -4,11 +4,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class AndroidJavaClass
+    public class AndroidJavaClass : IDisposable
     {
         readonly string className;
 
         public AndroidJavaClass(string className) { this.className = className; }
+
+        public void Dispose() { }
 
         public void CallStatic(string method, params object[] args)
         {

@@ -16,7 +16,8 @@ public class LoaderTests : GameTest
 
     [Theory]
     [InlineData(-1, null)]
-    [InlineData(0, true)]
+    [InlineData(0, false)]
+    [InlineData(1, true)]
     public void FirstStartInitialisesTheSdksAndRunsTheStoredCommands(int consent, bool? consentSent)
     {
         Pref.isGDPRArea = 1;

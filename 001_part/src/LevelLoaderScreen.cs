@@ -181,6 +181,7 @@ public class LevelLoaderScreen : MonoBehaviour
     {
         if (isFirstTimeStart)
         {
+            isFirstTimeStart = false;
             System.Environment.SetEnvironmentVariable("MONO_REFLECTION_SERIALIZER", "yes");
             // Start runs after Awake, so on this path the 60 set in Awake is overridden with 30.
             Application.targetFrameRate = 30;
@@ -286,19 +287,20 @@ public class LevelLoaderScreen : MonoBehaviour
         AdsRequestHelper.getRewardedAdapter().AddCallback(new RewardAdsLogger());
 
         // Network consent calls run only when both the GDPR area and consent flags are something
-        // other than -1. The values passed are fixed and do not depend on the value of
-        // consentGiven.
+        // other than -1. They pass the user's choice: consentGiven 1 gives consent, any other
+        // value refuses it.
         if (GameData.SingleInstance.CurrentUserPref.isGDPRArea != -1 &&
             GameData.SingleInstance.CurrentUserPref.consentGiven != -1)
         {
+            var consent = GameData.SingleInstance.CurrentUserPref.consentGiven == 1;
             // Unity Ads
-            GoogleMobileAds.Api.Mediation.UnityAds.UnityAds.SetGDPRConsentMetaData(true);
+            GoogleMobileAds.Api.Mediation.UnityAds.UnityAds.SetGDPRConsentMetaData(consent);
             // AppLovin
-            GoogleMobileAds.Api.Mediation.AppLovin.AppLovin.SetHasUserConsent(true);
+            GoogleMobileAds.Api.Mediation.AppLovin.AppLovin.SetHasUserConsent(consent);
             // Chartboost
-            GoogleMobileAds.Api.Mediation.Chartboost.Chartboost.RestrictDataCollection(false);
+            GoogleMobileAds.Api.Mediation.Chartboost.Chartboost.RestrictDataCollection(!consent);
             // IronSource
-            GoogleMobileAds.Api.Mediation.IronSource.IronSource.SetConsent(true);
+            GoogleMobileAds.Api.Mediation.IronSource.IronSource.SetConsent(consent);
         }
     }
 

@@ -381,8 +381,8 @@ public class RevivalManager : Dialog
 		// pending. The ad callbacks set it back to null.
 		rewardedVideoComplete = false;
 
-    AndroidJavaClass jc = new AndroidJavaClass("cn.m4399.game.SDKActivity");
-    jc.CallStatic("startRewardVideoActivity", new object[] { "RevivalManager" });
+    using (AndroidJavaClass jc = new AndroidJavaClass("cn.m4399.game.SDKActivity"))
+      jc.CallStatic("startRewardVideoActivity", new object[] { "RevivalManager" });
 	}
 
 	private void OnVideoLoadedTest(object sender, EventArgs e){
@@ -475,14 +475,15 @@ public class RevivalManager : Dialog
 
 	public void checkRewardAdStatusAsync() {
 		Debug.Log ("Revival adStatus : this.rewardAd null? " + (rewardAd == null).ToString());
-		// While the ad is playing, this polls once a second. Once the ad is not playing, it shows
-		// the no-ads message, restores music and time, and clears the pending flag.
+		// While the ad is playing, this polls once a second. Once the ad is not playing, it restores
+		// music and time and clears the pending flag. The no-ads message shows only while a
+		// requested video has not opened; after an ad was shown it would be wrong.
 		if (rewardAd != null && this.rewardAd.isPlaying()) {
 			SingletonManager.Instance.SoundTrigger.TurnMusicOff();
 			this.HideMessage();
 			LeanTween.delayedCall(1f, this.checkRewardAdStatusAsync).setIgnoreTimeScale(true);
 		} else {
-			this.ShowMessage("txt_Financial_NoAdsAvailable");
+			if (rewardedVideoComplete == false) this.ShowMessage("txt_Financial_NoAdsAvailable");
 			SingletonManager.Instance.SoundTrigger.SetMusicOn();
 			Time.timeScale = 1;
 			rewardedVideoComplete = null;

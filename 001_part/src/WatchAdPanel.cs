@@ -34,6 +34,7 @@ public class WatchAdPanel : MonoBehaviour {
 	bool rewardedOfferTextOwnership;
 	AdsRequestHelper.AdsAdapter rewardAd;
 	Vector3 messageBoxPanelLocation;
+	Coroutine hideMessageCoroutine;
 
 	void Start () {
 		every1Sec = new Every (1f);
@@ -116,6 +117,8 @@ public class WatchAdPanel : MonoBehaviour {
 
 	void setMessage (string message, bool loading) {
 		hideMessage ();
+		// An earlier message's hide timer would otherwise hide this one early.
+		if (hideMessageCoroutine != null) StopCoroutine (hideMessageCoroutine);
 		if (messageBoxPanel == null) {
 			return;
 		}
@@ -145,7 +148,7 @@ public class WatchAdPanel : MonoBehaviour {
 			"oncomplete", (System.Action<object>)((newVal) => {
 				// Loading messages never auto-hide. They stay until hideMessage is called.
 				if (!loading) {
-					StartCoroutine (waitAndHideMessage ());
+					hideMessageCoroutine = StartCoroutine (waitAndHideMessage ());
 				}
 			})
 		));
@@ -219,8 +222,8 @@ public class WatchAdPanel : MonoBehaviour {
 		rewardedVideoComplete = false;
 
 
-		AndroidJavaClass sdk = new AndroidJavaClass("cn.m4399.game.SDKActivity");
-		sdk.CallStatic("startRewardVideoActivity", "WatcchPanel");
+		using (AndroidJavaClass sdk = new AndroidJavaClass("cn.m4399.game.SDKActivity"))
+			sdk.CallStatic("startRewardVideoActivity", "WatcchPanel");
 	}
 
 

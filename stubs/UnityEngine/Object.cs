@@ -239,8 +239,9 @@ namespace UnityEngine
             r.stack.Push(routine);
             routines.Add(r);
             r.Step();
-            return new Coroutine();
+            return new Coroutine { routine = r };
         }
+        public void StopCoroutine(Coroutine routine) { routines.Remove(routine.routine); }
         public void StopAllCoroutines() { routines.Clear(); }
         public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate)
@@ -251,7 +252,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Coroutine { }
+    public sealed class Coroutine { internal EngineHost.Routine routine; }
 
     public class Transform : Component
     {
