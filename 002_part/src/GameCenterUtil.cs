@@ -16,7 +16,15 @@ public class GameCenterUtil:MonoBehaviour
 			Social.Active.ReportScore(score, Constants.LeaderboardGooglePlayID, (bool success) => {
 				
 				if(success)
+				{
 					Debug.Log( "GPGS Score Submission Success" );
+					// The high score counts as sent only once a report of it has succeeded.
+					if(score == GameData.SingleInstance.CurrentUserPref.UserHighScore)
+					{
+						GameData.SingleInstance.CurrentUserPref.UserHighScoreSentToServer = true;
+						IOManager.SingleInstance.SaveUserPref(GameData.SingleInstance.CurrentUserPref);
+					}
+				}
 				else
 					Debug.Log( "GPGS Score Submission FAILED" );
 			} );
@@ -79,14 +87,13 @@ public class GameCenterUtil:MonoBehaviour
 			}
 			
 			Debug.Log("Checking if highscore already submitted to server..  : "+GameData.SingleInstance.CurrentUserPref.UserHighScoreSentToServer);
-			// Submits at most once per stored flag; the flag is set before the report callback
-			// says whether it succeeded, so a failed report is not retried.
+			// Submits until a report succeeds; the report's callback sets the stored flag, so a
+			// failed report is tried again at the next connect.
 			if (!GameData.SingleInstance.CurrentUserPref.UserHighScoreSentToServer && Social.localUser.authenticated)
 			{	
 				Debug.Log("Submitting highscore...");
 				SubmitSinglePlayerScore(GameData.SingleInstance.CurrentUserPref.UserHighScore);
 				
-				GameData.SingleInstance.CurrentUserPref.UserHighScoreSentToServer = true;
 				GameData.SingleInstance.CurrentUserPref.GameCenterAutoConnectStatus = (int)INGAMEPOPUPSHOW.SHOWN;
 				IOManager.SingleInstance.SaveUserPref(GameData.SingleInstance.CurrentUserPref);
 			}

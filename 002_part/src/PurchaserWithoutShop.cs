@@ -434,6 +434,9 @@ public class PurchaserWithoutShop : MonoBehaviour, IStoreListener
         {
             this.HideLoading();
             this.ShowMessage(MonoSingleton<LocalizationService>.Instance.GetTextByKey("txt_Financial_ConnectionError"));
+            // The user was told the request failed, so a later initialization must not start it.
+            this.removeAdBuyingInvoke = false;
+            this.piggyBankBuyingInvoke = false;
         }
 
         switch (error)
