@@ -16,7 +16,6 @@ public class GameData {
     public object CurrentChallengeData;
     public string RedirectedFrom;
     public string GameRateUrlUnified = "https://example.com/game/rate";
-    public string GameRateUrlIOS = "https://example.com/game/rate/ios";
     public string GameRateUrlAndroid = "https://example.com/game/rate/android";
     public string ContactEmailAddress = "support@example.com";
     public string CurrentUserGSId;

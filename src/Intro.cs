@@ -50,8 +50,8 @@ public class Intro : MonoBehaviour {
     #region Start & Update
 
     void Start() {
-        if ((float)Screen.height / (float)Screen.width < 1.45f) {
-            (CanvasHome.GetComponent<CanvasScaler>() as CanvasScaler).matchWidthOrHeight = .75f;
+        if ((float)Screen.height / Screen.width < 1.45f) {
+            CanvasHome.GetComponent<CanvasScaler>().matchWidthOrHeight = .75f;
         }
         GameLog.SingleInstance.LogHomeScreenLoad();
         ManageHomeScreenWelcomeOffers();
@@ -291,7 +291,7 @@ public class Intro : MonoBehaviour {
         Vector3 targetPos = GameObject.Find("imgBigDiamond").transform.position;
 
         for (int i = 0; i < 20; i++) {
-            GameObject diamond = Instantiate(imgDiamondObj) as GameObject;
+            GameObject diamond = Instantiate(imgDiamondObj);
             diamond.transform.SetParent(pnlGameMessageImageOverlay.transform);
             diamond.SetActive(true);
             float delayTime = UnityEngine.Random.Range(0f, 0.3f);
@@ -342,7 +342,7 @@ public class Intro : MonoBehaviour {
         return WWW.EscapeURL(url).Replace("+", "%20");
     }
 
-    #region Facebook stuEEFFFs
+    #region Facebook stuff
 
     public void LoadIfFBLoggedIn() {
     }
@@ -385,14 +385,14 @@ public class Intro : MonoBehaviour {
 
     void GetFriendsCallBack(IGraphResult result) {
         Dictionary<string, object> dict = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
-        object scoreh;
-        List<object> scores = new List<object>();
+        object friends;
+        List<object> friendEntries = new List<object>();
         List<SocialLeaderBoardItem> friendList = new List<SocialLeaderBoardItem>();
-        if (dict.TryGetValue("friends", out scoreh)) {
-            scores = (List<object>)(((Dictionary<string, object>)scoreh)["data"]);
-            for (int i = 0; i < scores.Count; i++) {
+        if (dict.TryGetValue("friends", out friends)) {
+            friendEntries = (List<object>)(((Dictionary<string, object>)friends)["data"]);
+            for (int i = 0; i < friendEntries.Count; i++) {
                 SocialLeaderBoardItem newFriendItem = new SocialLeaderBoardItem();
-                Dictionary<string, object> tmpfrienditem = (Dictionary<string, object>)scores[i];
+                Dictionary<string, object> tmpfrienditem = (Dictionary<string, object>)friendEntries[i];
                 newFriendItem.fbID = ((string)tmpfrienditem["id"]);
                 newFriendItem.name = (string)tmpfrienditem["first_name"];
                 friendList.Add(newFriendItem);
@@ -414,11 +414,7 @@ public class Intro : MonoBehaviour {
     }
 
     public void btn_InviteFriends_Clicked() {
-        string url;
-
-        url = GameData.SingleInstance.GameRateUrlIOS;
-
-        url = GameData.SingleInstance.GameRateUrlAndroid;
+        string url = GameData.SingleInstance.GameRateUrlAndroid;
 
         Uri urlObj = new Uri(url);
         FB.Mobile.AppInvite(urlObj, null, InviteFriendsCallback);
