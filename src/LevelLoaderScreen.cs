@@ -211,29 +211,24 @@ public class LevelLoaderScreen : MonoBehaviour
     /// </summary>
     private bool checkRateConditions()
     {
-        var isReadyRateDialog = false;
         if (GameData.SingleInstance.CurrentSceneCommand.commandReferrer ==
             SceneCommandReferrer.FromGameplay) return false;
         if (!GameData.SingleInstance.CurrentUserPref.RateAskingAllowed) return false;
 
-        var current = System.DateTime.Now;
-        var ts = current.Subtract(GameData.SingleInstance.CurrentUserPref.RateAppLastShowed);
+        var ts = System.DateTime.Now.Subtract(GameData.SingleInstance.CurrentUserPref.RateAppLastShowed);
         // Fast path: more than 30 minutes since the last prompt, high score above 400, beaten
         // under a minute ago, and more than 2 sessions. For example, a score of 450 beaten 20
         // seconds ago in session 3 qualifies.
         if (ts.TotalMinutes > 30 && GameData.SingleInstance.CurrentUserPref.UserHighScore > 400)
         {
-            var current2 = System.DateTime.Now;
-
-            var ts2 = current2.Subtract(GameData.SingleInstance.CurrentUserPref.UserHighScoreLastBeaten);
+            var ts2 = System.DateTime.Now.Subtract(GameData.SingleInstance.CurrentUserPref.UserHighScoreLastBeaten);
             if (ts2.TotalMinutes < 1 && GameData.SingleInstance.GameNoOfSession > 2)
             {
                 return true;
             }
         }
 
-        var current3 = System.DateTime.Now;
-        var ts3 = current3.Subtract(GameData.SingleInstance.CurrentUserPref.RateAppLastShowed);
+        var ts3 = System.DateTime.Now.Subtract(GameData.SingleInstance.CurrentUserPref.RateAppLastShowed);
         // every 6 hours
         if (ts3.TotalHours < 6 || GameData.SingleInstance.GameNoOfSession < 3)
             return false;
@@ -245,8 +240,7 @@ public class LevelLoaderScreen : MonoBehaviour
             return false;
         if (GameData.SingleInstance.CurrentUserPref.UserHighScore < 100)
             return false;
-        isReadyRateDialog = true;
-        return isReadyRateDialog;
+        return true;
     }
 
     private void Update()

@@ -30,8 +30,7 @@ public class NotificationHandle: MonoBehaviour
     // Reads Build.VERSION.SDK_INT through JNI; this works only on an Android device.
     var clazz = AndroidJNI.FindClass ("android.os.Build$VERSION");
     var fieldID = AndroidJNI.GetStaticFieldID (clazz, "SDK_INT", "I");
-    var sdkLevel = AndroidJNI.GetStaticIntField (clazz, fieldID);
-    return sdkLevel;
+    return AndroidJNI.GetStaticIntField (clazz, fieldID);
   }
 
   void cancelDefaultNotifications ()

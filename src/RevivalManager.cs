@@ -256,7 +256,7 @@ public class RevivalManager : Dialog
 
 	public void BtnWatchAdToRevive_Clicked()
 	{
-		Debug.Log(("ADMOB BtnWatchAdToRevive_Clicked, rewardedVideoComplete: " + this.rewardedVideoComplete));
+		Debug.Log("ADMOB BtnWatchAdToRevive_Clicked, rewardedVideoComplete: " + this.rewardedVideoComplete);
 		this.showRewarded ();
 	}
 

@@ -230,7 +230,7 @@ public class WatchAdPanel : MonoBehaviour {
 
 
 
-	#region 99777ad rewarded ads code
+	#region Ad Events
 	public void onClose(AdsRequestHelper.AdsDriver sender, string networkName) // called after the user has actually seen the video ad 
 	{
 		Debug.Log ("WatchAdPanel OnAdClosed network: " + networkName);
