@@ -797,14 +797,14 @@ public class PurchaserWithoutShop : MonoBehaviour, IStoreListener
     {
         Debug.Log("Called: ShowMessage(" + message + ")");
         this.HideLoading();
-        if ((UnityEngine.Object)this.pnlBuyGemsMessage == (UnityEngine.Object)null)
+        if (this.pnlBuyGemsMessage == null)
         {
             this.pnlBuyGemsMessage = UILoader.Instance.PushDialog(UIPrefabs.panelInfo);
 
             DialogInfo BuyGemsMessageDialog = this.pnlBuyGemsMessage.GetComponent<DialogInfo>();
             BuyGemsMessageDialog.SetText(message);
             BuyGemsMessageDialog.animationType = Dialog.AnimationType.Modal;
-            BuyGemsMessageDialog.SetOnHideCompleteAction((Action)(() => { this.pnlBuyGemsMessage = null; }));
+            BuyGemsMessageDialog.SetOnHideCompleteAction(() => { this.pnlBuyGemsMessage = null; });
         }
     }
 
@@ -812,16 +812,16 @@ public class PurchaserWithoutShop : MonoBehaviour, IStoreListener
     {
         try
         {
-            if ((UnityEngine.Object)this.pnlBuyGemsMessage != (UnityEngine.Object)null)
+            if (this.pnlBuyGemsMessage != null)
             {
                 this.pnlBuyGemsMessage.GetComponent<DialogInfo>().HideAndCleanUp();
-                this.pnlBuyGemsMessage = (GameObject)null;
+                this.pnlBuyGemsMessage = null;
             }
 
-            if ((UnityEngine.Object)this.pnlBuyGemsLoading != (UnityEngine.Object)null)
+            if (this.pnlBuyGemsLoading != null)
             {
                 this.pnlBuyGemsLoading.GetComponent<DialogInfo>().HideAndCleanUp();
-                this.pnlBuyGemsLoading = (GameObject)null;
+                this.pnlBuyGemsLoading = null;
             }
         }
         catch (Exception ex)
@@ -833,21 +833,21 @@ public class PurchaserWithoutShop : MonoBehaviour, IStoreListener
     private void ShowLoading()
     {
         Debug.Log("Called ShowLoading PWS go: " + this.name);
-        if ((UnityEngine.Object)this.pnlBuyGemsMessage != (UnityEngine.Object)null &&
+        if (this.pnlBuyGemsMessage != null &&
             this.pnlBuyGemsMessage.activeSelf)
         {
             Debug.Log("ShowLoading will not run because message is active ");
             return;
         }
 
-        if ((UnityEngine.Object)this.pnlBuyGemsLoading == (UnityEngine.Object)null)
+        if (this.pnlBuyGemsLoading == null)
         {
             this.pnlBuyGemsLoading = UILoader.Instance.PushDialog(UIPrefabs.panelInfo);
-            DialogInfo BuyGemsMessageDialog = this.pnlBuyGemsLoading.GetComponent<DialogInfo>();
-            BuyGemsMessageDialog.SetText(MonoSingleton<LocalizationService>.Instance.GetTextByKey(
+            DialogInfo BuyGemsLoadingDialog = this.pnlBuyGemsLoading.GetComponent<DialogInfo>();
+            BuyGemsLoadingDialog.SetText(MonoSingleton<LocalizationService>.Instance.GetTextByKey(
                 "txt_Financial_Loading2"));
-            BuyGemsMessageDialog.animationType = Dialog.AnimationType.Modal;
-            BuyGemsMessageDialog.SetOnHideCompleteAction((Action)(() => { this.pnlBuyGemsLoading = null; }));
+            BuyGemsLoadingDialog.animationType = Dialog.AnimationType.Modal;
+            BuyGemsLoadingDialog.SetOnHideCompleteAction(() => { this.pnlBuyGemsLoading = null; });
         }
     }
 
